@@ -46,8 +46,10 @@ public class MenuLevel : MonoBehaviour
             }
             else
             {
-                // Destroyed blocks are dropped from the list.
+                // Destroyed blocks are dropped from the list; the next block takes this index, so it is
+                // looked at again.
                 BlockObjects.Remove(BlockObjects[a]);
+                a--;
             }            
         }
 
