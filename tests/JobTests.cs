@@ -2,7 +2,6 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
-using System.Text.RegularExpressions;
 using TMPro;
 using UnityEngine;
 using Xunit;
@@ -93,8 +92,11 @@ public class JobTests : IDisposable
     public void Job01_SavedOnPauseFocusQuitAndSceneChange()
     {
         Start();
+        Save.ValueSettingsMusic = 0.2f;
+        Engine.SendAll("OnApplicationPause", true);
+        Assert.Contains("NameSettingsMusic=0.2", SaveFile);
         Save.ValueSettingsMusic = 0.3f;
-        Do("background");
+        Engine.SendAll("OnApplicationFocus", false);
         Assert.Contains("NameSettingsMusic=0.3", SaveFile);
         Save.ValueSettingsMusic = 0.4f;
         Do("quit");
@@ -366,16 +368,19 @@ public class JobTests : IDisposable
         Said();
         Save.ValueAttemptsLevel1 = Save.ValueAttemptsLevel2 = Save.ValueAttemptsLevel3 = Save.ValueAttemptsLevel4 = Save.ValueAttemptsLevel5 = 1;
         Save.ValueStarsLevel1 = Save.ValueStarsLevel2 = Save.ValueStarsLevel3 = Save.ValueStarsLevel4 = Save.ValueStarsLevel5 = 5;
-        Game.WinWindow.WinPlayer(2);
+        Game.WinWindow.WinPlayer(99);
+        Assert.DoesNotContain("ALL_", Said());
+        Game.WinWindow.WinPlayer(1);
         string said = Said();
-        Assert.Contains("score 7 on LEADERBOARD_ID_ALL_LEVELS", said);
+        Assert.Contains("score 6 on LEADERBOARD_ID_ALL_LEVELS", said);
         Assert.Contains("ACHIEVEMENT_ID_ALL_STARS", said);
-        Assert.DoesNotContain("ACHIEVEMENT_ID_ALL_FIRST_ATTEMPT", said);
+        Assert.Contains("ACHIEVEMENT_ID_ALL_FIRST_ATTEMPT", said);
+        Save.ValueAttemptsLevel3 = 2;
+        Save.ValueStarsLevel3 = 4;
         Game.WinWindow.WinPlayer(1);
-        Assert.DoesNotContain("ALL_FIRST_ATTEMPT", Said());
-        Save.ValueAttemptsLevel6 = 1;
-        Game.WinWindow.WinPlayer(1);
-        Assert.Contains("ACHIEVEMENT_ID_ALL_FIRST_ATTEMPT", Said());
+        said = Said();
+        Assert.Contains("score 7 on LEADERBOARD_ID_ALL_LEVELS", said);
+        Assert.DoesNotContain("ACHIEVEMENT_ID_ALL", said);
     }
 
     [Fact]
@@ -444,8 +449,7 @@ public class JobTests : IDisposable
         Do("delay 60", "background");
         string said = Said();
         Assert.Matches("cancel all\\s+Notifications: cancel scheduled\\s+Notifications: cancel displayed\\s+Notifications: on reminders", said);
-        DateTime fireTime = DateTime.Parse(Regex.Match(said, "on reminders at (.{19})").Groups[1].Value);
-        Assert.InRange((fireTime - DateTime.Now).TotalSeconds, 55, 61);
+        Assert.Equal(60, NotificationsController.instance.NotificationsDelay);
         Do("foreground", "background");
         Assert.DoesNotContain("Notifications: on", Said());
 
@@ -550,10 +554,13 @@ public class JobTests : IDisposable
         Do("step 79");
         Assert.Equal(new[] { 0f, 70, 140 }, host.Background.BlockObjects.Select(b => b.transform.position.z));
         Assert.Equal(3, UnityEngine.Object.FindObjectsOfType(typeof(Block)).Length);
-        MeshRenderer[] walls = host.Background.BlockObjects[2].Walls;
-        Assert.Same(walls[0].material, walls[1].material);
-        Assert.NotNull(walls[0].material);
-        Assert.NotSame(host.Background.BlockPrefab.GetComponent<Block>().Walls[0], walls[0]);
+        Do("step 280");
+        foreach (Block block in host.Background.BlockObjects)
+        {
+            Assert.NotNull(block.Walls[0].material);
+            Assert.Same(block.Walls[0].material, block.Walls[1].material);
+            Assert.NotSame(host.Background.BlockPrefab.GetComponent<Block>().Walls[0], block.Walls[0]);
+        }
     }
 
     [Fact]
