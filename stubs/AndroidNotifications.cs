@@ -29,10 +29,7 @@ namespace Unity.Notifications.Android
 
         public static void CancelAllDisplayedNotifications() => Console.WriteLine("Notifications: cancel displayed");
 
-        public static int SendNotification(AndroidNotification notification, string channelId)
-        {
+        public static void SendNotification(AndroidNotification notification, string channelId) =>
             Console.WriteLine($"Notifications: on {channelId} at {notification.FireTime:yyyy-MM-dd HH:mm:ss} \"{notification.Title}\": {notification.Text}");
-            return 1;
-        }
     }
 }
