@@ -420,17 +420,17 @@ namespace UnityEngine
         public static void Awake(GameObject root = null)
         {
             foreach (GameObject gameObject in GameObject.Scene.ToList())
-                for (Transform t = gameObject.transform; t != null; t = t.parent)
-                    if (root == null || t == root.transform)
+            {
+                Transform below = gameObject.transform;
+                while (root != null && below != null && below != root.transform) below = below.parent;
+                if (below == null) continue;
+                foreach (MonoBehaviour behaviour in gameObject.components.OfType<MonoBehaviour>().ToList())
+                    if (gameObject.activeInHierarchy && !behaviour.awoken)
                     {
-                        foreach (MonoBehaviour behaviour in gameObject.components.OfType<MonoBehaviour>().ToList())
-                            if (gameObject.activeInHierarchy && !behaviour.awoken)
-                            {
-                                behaviour.awoken = true;
-                                Send(behaviour, "Awake");
-                            }
-                        break;
+                        behaviour.awoken = true;
+                        Send(behaviour, "Awake");
                     }
+            }
         }
 
         /// <summary>Start for every live script that has not had it, before its first frame; also for those that a Start brings to life.</summary>
