@@ -154,7 +154,7 @@ public class SaveController : MonoBehaviour
         SaveSystem.SetFloat(NameSettingsMusic, ValueSettingsMusic);
         SaveSystem.SetFloat(NameSettingsSounds, ValueSettingsSounds);
         SaveSystem.SetInt(NameCurrentLevel, CurrentLevel);
-        SaveSystem.SetInt(NameCurrentAttempsOnLevel, 0);
+        SaveSystem.SetInt(NameCurrentAttempsOnLevel, CurrentAttempsOnLevel);
         SaveSystem.SetBool(NameIsCompleteTraining, IsCompleteTraining);
         SaveSystem.SetBool(NameIsGameReview, IsGameReview);
         SaveSystem.SetBool(NameIsLogin, IsLogin);

@@ -267,6 +267,8 @@ public class JobTests : IDisposable
         Do("login", "level 1", "train", "go", "land", "step 10", "hit");
         string said = Said();
         Assert.Equal(2, Save.CurrentAttempsOnLevel);
+        Do("background");
+        Assert.Contains("NameCurrentAttempsOnLevel=2", SaveFile);
         Assert.Contains("RedFlash: play \"Animation Event\"", said);
         Assert.Contains("Death: sound death", said);
         Assert.Contains("achievement ACHIEVEMENT_ID_OBSTACLE_HITS up 1 steps", said);
