@@ -107,13 +107,13 @@ public class AdBanner : MonoBehaviour
     }
 
     /// <summary>
-    /// Hides the banner when this object is destroyed, such as on a scene load.
+    /// Destroys the banner when this object is destroyed, such as on a scene load.
     /// </summary>
     private void OnDestroy()
     {
         if (bannerView != null)
         {
-            bannerView.Hide();
+            bannerView.Destroy();
         }
     }
     #endregion

@@ -33,7 +33,7 @@ namespace GoogleMobileAds.Api
 
     public class AdFailedToLoadEventArgs : EventArgs { }
 
-    /// <summary>What a banner and an interstitial share: their unit id, events and loading.</summary>
+    /// <summary>What a banner and an interstitial share: their unit id, events, loading and destroying.</summary>
     public abstract class Ad
     {
         private readonly string kind;
@@ -59,6 +59,12 @@ namespace GoogleMobileAds.Api
             Say("load");
             loaded = true;
             OnAdLoaded?.Invoke(this, EventArgs.Empty);
+        }
+
+        public void Destroy()
+        {
+            Say("destroy");
+            loaded = false;
         }
 
         protected void OpenAndClose()
@@ -88,12 +94,6 @@ namespace GoogleMobileAds.Api
             Say("show");
             loaded = false;
             OpenAndClose();
-        }
-
-        public void Destroy()
-        {
-            Say("destroy");
-            loaded = false;
         }
     }
 }

@@ -470,7 +470,7 @@ public class JobTests : IDisposable
         Assert.Contains("Ads: banner test-banner-unit show", said);
         Assert.DoesNotContain("load", said);
         Do("level 1");
-        Assert.Contains("Ads: banner test-banner-unit hide", Said());
+        Assert.Contains("Ads: banner test-banner-unit destroy", Said());
 
         foreach (string[] options in new[] { new string[0], new[] { "--mobile", "--offline" } })
         {
