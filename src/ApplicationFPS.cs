@@ -2,11 +2,13 @@ using UnityEngine;
 
 public class ApplicationFPS : MonoBehaviour
 {
-    int xx = Screen.width;
-    int yy = Screen.height;
+    int xx;
+    int yy;
 
     void Awake()
     {
+        xx = Screen.width;
+        yy = Screen.height;
         Application.targetFrameRate = 60;
     }
 
