@@ -31,6 +31,7 @@ public class PlayGamesController : MonoBehaviour
                 {
                     IsLogin = true;
                 }
+                else SaveController.instance.IsLogin = false;
             });
         }
     }

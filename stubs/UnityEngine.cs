@@ -362,10 +362,14 @@ namespace UnityEngine
         public static void Label(Rect position, string text, GUIStyle style) => Console.WriteLine("GUI: " + text);
     }
 
-    /// <summary>The social service that Play Games takes over once activated; sign-in and reports succeed.</summary>
+    /// <summary>The social service that Play Games takes over once activated; reports succeed, and so does sign-in
+    /// unless the player cancels it.</summary>
     public static class Social
     {
         public static SocialPlatforms.ILocalUser localUser { get; } = new LocalUser();
+
+        /// <summary>Whether the player cancels the sign-in prompt; only a test sets it.</summary>
+        public static bool signInCancelled;
 
         public static void ReportProgress(string achievementID, double progress, Action<bool> callback)
         {
@@ -388,7 +392,7 @@ namespace UnityEngine
             public void Authenticate(Action<bool> callback)
             {
                 Console.WriteLine("Play Games: sign-in");
-                callback(true);
+                callback(!signInCancelled);
             }
         }
     }

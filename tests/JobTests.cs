@@ -523,6 +523,16 @@ public class JobTests : IDisposable
         Assert.Contains("Play Games: sign-in", Reload(save => { }));
         Assert.False(WindowGoogleServicies.instance.gameObject.activeSelf);
 
+        Start("--mobile");
+        Social.signInCancelled = true;
+        Do("login");
+        Social.signInCancelled = false;
+        Assert.False(Save.IsLogin);
+        WindowGoogleServicies.instance.gameObject.SetActive(false);
+        Do("achievements");
+        Assert.True(WindowGoogleServicies.instance.gameObject.activeSelf);
+        Assert.DoesNotContain("achievements screen", Said());
+
         Start("--mobile", "--offline");
         WindowGoogleServicies.instance.gameObject.SetActive(false);
         Do("login", "leaderboard");
