@@ -23,10 +23,10 @@ public class WindowReview : MonoBehaviour
         ButtonGo.SetActive(true);
         SaveController.instance.IsGameReview = true;
 
-        // ButtonsRating needs at least as many entries as the highest rating passed in.
-        for (int i = 0; i < rating; i++)
+        // Stars up to the rating light up; the rest go dark, so a lower pick after a higher one shows.
+        for (int i = 0; i < ButtonsRating.Length; i++)
         {
-            ButtonsRating[i].sprite = EnableStar;
+            ButtonsRating[i].sprite = i < rating ? EnableStar : DisableStar;
         }
 
         if (rating > 3)
