@@ -79,8 +79,6 @@ namespace GoogleMobileAds.Api
         public BannerView(string adUnitId, AdSize adSize, AdPosition position) : base("banner", adUnitId) { }
 
         public void Show() => Say("show");
-
-        public void Hide() => Say("hide");
     }
 
     public class InterstitialAd : Ad
