@@ -2,19 +2,19 @@ using UnityEngine;
 
 public class ApplicationFPS : MonoBehaviour
 {
-    int xx;
-    int yy;
+    int screenWidth;
+    int screenHeight;
 
     void Awake()
     {
-        xx = Screen.width;
-        yy = Screen.height;
+        screenWidth = Screen.width;
+        screenHeight = Screen.height;
         Application.targetFrameRate = 60;
     }
 
     // Start is called before the first frame update
     void Start()
     {
-        Screen.SetResolution(xx, yy, true);
+        Screen.SetResolution(screenWidth, screenHeight, true);
     }
 }
