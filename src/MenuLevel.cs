@@ -12,7 +12,7 @@ public class MenuLevel : MonoBehaviour
     public List <Block> BlockObjects;
     public Vector3 BlocksSpeed;
     public Material[] Materials;
-    int pos = 0;
+    int stepsSinceSpawn = 0;
 
     void Start()
     {
@@ -35,7 +35,7 @@ public class MenuLevel : MonoBehaviour
     private void FixedUpdate()
     {
         // Counts fixed steps since the last spawn.
-        pos++;
+        stepsSinceSpawn++;
 
         //Перемещение блоков
         for (int a = 0; a < BlockObjects.Count; a++)
@@ -55,9 +55,9 @@ public class MenuLevel : MonoBehaviour
 
         // Spawns every 70 / BlocksSpeed.z steps, truncated. For example, a speed of 0.5 gives 140
         // steps, about 70 units apart.
-        if (pos == (int)(70 / BlocksSpeed.z))
+        if (stepsSinceSpawn == (int)(70 / BlocksSpeed.z))
         {
-            pos = 0;
+            stepsSinceSpawn = 0;
             SpawnBlock();
         }
     }
